@@ -11,7 +11,7 @@ namespace BraneTec.Web.Tests;
 public class FakeApi : HttpMessageHandler
 {
     public Dictionary<string, Queue<(HttpStatusCode Status, string Body)>> Answers { get; } = new();
-    public List<(string Call, string Body, string? Authorization)> Requests { get; } = new();
+    public List<(string Call, Uri Uri, string Body, string? Authorization)> Requests { get; } = new();
 
     public void Answer(string call, HttpStatusCode status, string body = "")
     {
@@ -33,7 +33,7 @@ public class FakeApi : HttpMessageHandler
     {
         var call = request.Method + " " + request.RequestUri!.AbsolutePath.TrimStart('/');
         var body = request.Content == null ? "" : await request.Content.ReadAsStringAsync(cancellationToken);
-        Requests.Add((call, body, request.Headers.Authorization?.ToString()));
+        Requests.Add((call, request.RequestUri, body, request.Headers.Authorization?.ToString()));
         var (status, answer) = Answers.TryGetValue(call, out var queue) && queue.Count > 0 ? queue.Dequeue() : (HttpStatusCode.NotFound, "");
         return new HttpResponseMessage(status) { Content = new StringContent(answer, Encoding.UTF8, "application/json") };
     }

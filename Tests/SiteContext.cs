@@ -29,9 +29,11 @@ public class SiteContext : BunitContext
         Services.AddSingleton<IIdentityServer>(new IdentityServer.Web.Auth.IdentityServer(options, JSInterop.JSRuntime, new HttpClient(Api)));
     }
 
+    public IRenderedComponent<App>? Page { get; private set; }
+
     public IRenderedComponent<App> Open(string path)
     {
         Navigation.NavigateTo(path);
-        return Render<App>();
+        return Page = Render<App>();
     }
 }

@@ -394,7 +394,7 @@ namespace BraneTec.IdentityServer.Web.Auth
                     // characters makes Substring throw.
                     throw new InvalidPasswordChangeException(msg.Substring(1, msg.Length-2));
                 case System.Net.HttpStatusCode.Unauthorized:
-                    throw new IncorrectPasswordException();            
+                    throw new IncorrectPasswordException("Deze inloggegevens zijn niet bij ons bekend.");
                 default:
                     await signOut();
                     throw new UnknownApiResponseException();
