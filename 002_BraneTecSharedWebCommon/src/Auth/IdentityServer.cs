@@ -205,7 +205,14 @@ namespace BraneTec.Shared.Web.Common.Auth
 
             if (Token.AccessTokenExpired())
             {
-                await RetrieveNewToken();
+                try
+                {
+                    await RetrieveNewToken();
+                }
+                catch (Exception ex)
+                {
+                    throw new ExpiredTokenException("Token niet beschikbaar of verlopen. Handmatig opnieuw inloggen vereist.", ex);
+                }
             }
         }
 

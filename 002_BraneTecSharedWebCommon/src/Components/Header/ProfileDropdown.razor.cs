@@ -63,9 +63,8 @@ public class ProfileDropdown : ComponentBase, IDisposable
             __builder.AddAttribute(34, "Text", (object)"Privacy");
             __builder.CloseComponent();
             __builder.AddMarkupContent(35, "\r\n                ");
-            // Rendered as a plain element named HorizontalLine, not as a component.
-            __builder.OpenElement(36, "HorizontalLine");
-            __builder.CloseElement();
+            __builder.OpenComponent<global::BraneTec.Shared.Web.Common.Components.Elements.HorizontalLine>(36);
+            __builder.CloseComponent();
             __builder.AddMarkupContent(37, "\r\n                ");
             __builder.OpenComponent<global::BraneTec.Shared.Web.Common.Components.Header.NavigationItem>(38);
             __builder.AddAttribute(39, "Link", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(Logout));

@@ -37,11 +37,11 @@ namespace BraneTec.Shared.Web.Common.Components.Tables
                     __builder.AddContent(9, ChildContent);
                 }
             }
-            // The loading element is always emitted, even after loading, with Active set to false
-            // once Loaded is true.
-            __builder.OpenElement(10, "CYVOZA.Web.Shared.Common.Elements.Loading");
+            // The Loading component is always rendered, with Active set to false once Loaded is
+            // true, so it shows only while loading.
+            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Loading>(10);
             __builder.AddAttribute(11, "Active", !Loaded);
-            __builder.CloseElement();
+            __builder.CloseComponent();
             __builder.CloseElement();
         }
         [Parameter]
