@@ -4,6 +4,8 @@
 # stops them all.
 set -e
 cd "$(dirname "$0")"
+[ -d node_modules ] || npm ci
+npm run css
 dotnet build BraneTec.slnx
 trap 'kill 0' EXIT
 dotnet run --no-build --project stubs/IdentityApi &

@@ -169,13 +169,14 @@ public class LibraryTests : LibraryContext
         await Identity.Initialize();
         var layout = Render<SidebarLayout>();
 
-        layout.Find("header button").Click();
         layout.Find("aside > button").Click();
+        Assert.Contains("ac-w-[0px]", Render<SidebarLayout>().Find("aside").ClassName);
+        layout.Find("header button").Click();
 
         Assert.Equal("True", Storage.Items["AgroCommon_menuTabModules"]);
-        Assert.Equal("True", Storage.Items["AgroCommon_menuCollapsed"]);
+        Assert.Equal("False", Storage.Items["AgroCommon_menuCollapsed"]);
         var reloaded = Render<SidebarLayout>();
-        Assert.Contains("ac-w-[0px]", reloaded.Find("aside").ClassName);
+        Assert.Contains("lg:ac-w-[300px]", reloaded.Find("aside").ClassName);
         Assert.Equal(new[] { "Voorbeeld", "Identity" }, reloaded.FindAll("aside h5").Select(h => h.TextContent));
         Assert.Equal("J", reloaded.Find("#profileDropdownAgroCommon button div").TextContent);
     }

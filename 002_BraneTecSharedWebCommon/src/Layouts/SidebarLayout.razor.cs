@@ -193,12 +193,13 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         try
         {
             // Local storage values are stored as bool.ToString() text, so bool.Parse reads them
-            // back; a missing or malformed value throws and lands in the catch.
+            // back; a missing value reads as false, and a malformed one throws and lands in the
+            // catch.
             var menuCollapsedStorage = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_menuCollapsed");
-            MenuCollapsed = bool.Parse(menuCollapsedStorage);
+            MenuCollapsed = bool.Parse(menuCollapsedStorage ?? "False");
 
             menuCollapsedStorage = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_menuTabModules");
-            MenuTabModules = bool.Parse(menuCollapsedStorage);
+            MenuTabModules = bool.Parse(menuCollapsedStorage ?? "False");
 
             // Theme is read last, so if either menu value fails to parse, the theme is never
             // loaded and stays "light".
