@@ -42,4 +42,10 @@ public class LibraryContext : BunitContext
         Storage.Items["refreshTokenExpiresAt"] = DateTime.Now.AddDays(7).ToString("s");
         Storage.Items["loginName"] = "jan@branetec.nl";
     }
+
+    public async Task SignedIn()
+    {
+        StoredSession(DateTime.Now.AddMinutes(5));
+        await Identity.Initialize();
+    }
 }

@@ -75,8 +75,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task Request_sends_the_bearer_token()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
-        await Identity.Initialize();
+        await SignedIn();
         Api.Answer("GET items.json", HttpStatusCode.OK, "[]");
 
         var response = await Identity.Request(AppClient, HttpMethod.Get, "items.json");
@@ -88,8 +87,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task Request_renews_an_expired_access_token_first()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
-        await Identity.Initialize();
+        await SignedIn();
         Identity.Authenticate(Identity.Token.AccessToken, "refresh-1", DateTime.Now.AddMinutes(-5), DateTime.Now.AddDays(7), "jan@branetec.nl");
         Api.Answer("POST User/refresh-token", HttpStatusCode.OK, RenewedBody());
         Api.Answer("GET items.json", HttpStatusCode.OK, "[]");
@@ -106,8 +104,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task Request_renews_and_retries_once_on_401()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
-        await Identity.Initialize();
+        await SignedIn();
         Api.Answer("GET items.json", HttpStatusCode.Unauthorized);
         Api.Answer("POST User/refresh-token", HttpStatusCode.OK, RenewedBody());
         Api.Answer("GET items.json", HttpStatusCode.OK, "[]");
@@ -122,8 +119,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task Request_signs_out_when_the_retry_is_refused_again()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
-        await Identity.Initialize();
+        await SignedIn();
         Api.Answer("GET items.json", HttpStatusCode.Unauthorized);
         Api.Answer("POST User/refresh-token", HttpStatusCode.OK, RenewedBody());
         Api.Answer("GET items.json", HttpStatusCode.Unauthorized);
@@ -152,8 +148,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task Outlogger_clears_the_session_and_goes_to_the_sites_logout()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
-        await Identity.Initialize();
+        await SignedIn();
 
         Render<Outlogger>();
 
@@ -165,8 +160,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task SidebarLayout_shows_the_modules_keeps_collapse_and_tab_and_the_profile_menu()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
-        await Identity.Initialize();
+        await SignedIn();
         var layout = Render<SidebarLayout>();
 
         layout.Find("aside > button").Click();
@@ -184,8 +178,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task CenteredLayout_uses_the_identity_profile_menu_unless_told_otherwise()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
-        await Identity.Initialize();
+        await SignedIn();
 
         var withIdentity = Render<CenteredLayout>();
         withIdentity.Find("#profileDropdownAgroCommon button").Click();
