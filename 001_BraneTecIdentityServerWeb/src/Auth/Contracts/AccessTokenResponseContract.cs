@@ -1,8 +1,8 @@
 namespace BraneTec.IdentityServer.Web.Auth.Contracts
 {
     /// <summary>
-    /// Body of a successful sign-in or token refresh; expires is the access token's expiry, read with
-    /// DateTime.Parse.
+    /// Body of a successful sign-in or token refresh; expires is the access token's expiry, read
+    /// with DateTime.Parse.
     /// </summary>
     public class AccessTokenResponseContract
     {
