@@ -18,6 +18,18 @@ public class BrowserStorage
         interop.AddInvocationHandler(new Handler<bool>(this));
     }
 
+    /// <summary>
+    /// Stores a signed-in session for jan@branetec.nl under the keys both identity clients use.
+    /// </summary>
+    public void StoreSession(DateTime accessExpires)
+    {
+        Items["accessToken"] = FakeApi.Jwt();
+        Items["refreshToken"] = "refresh-1";
+        Items["accessTokenExpiresAt"] = accessExpires.ToString("s");
+        Items["refreshTokenExpiresAt"] = DateTime.Now.AddDays(7).ToString("s");
+        Items["loginName"] = "jan@branetec.nl";
+    }
+
     private object? Handle(JSRuntimeInvocation invocation)
     {
         var key = (string)invocation.Arguments[0]!;

@@ -34,18 +34,9 @@ public class LibraryContext : BunitContext
         AppClient = new HttpClient(Api) { BaseAddress = new Uri("http://localhost:5200/") };
     }
 
-    public void StoredSession(DateTime accessExpires)
-    {
-        Storage.Items["accessToken"] = FakeApi.Jwt();
-        Storage.Items["refreshToken"] = "refresh-1";
-        Storage.Items["accessTokenExpiresAt"] = accessExpires.ToString("s");
-        Storage.Items["refreshTokenExpiresAt"] = DateTime.Now.AddDays(7).ToString("s");
-        Storage.Items["loginName"] = "jan@branetec.nl";
-    }
-
     public async Task SignedIn()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
+        Storage.StoreSession(DateTime.Now.AddMinutes(5));
         await Identity.Initialize();
     }
 }

@@ -54,7 +54,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task Initialize_restores_a_stored_session()
     {
-        StoredSession(DateTime.Now.AddMinutes(5));
+        Storage.StoreSession(DateTime.Now.AddMinutes(5));
 
         await Identity.Initialize();
 
@@ -134,7 +134,7 @@ public class LibraryTests : LibraryContext
     [Fact]
     public async Task A_refused_renewal_signs_out_instead_of_sending()
     {
-        StoredSession(DateTime.Now.AddMinutes(-5));
+        Storage.StoreSession(DateTime.Now.AddMinutes(-5));
         Api.Answer("POST User/refresh-token", HttpStatusCode.Unauthorized);
 
         await Assert.ThrowsAsync<ExpiredTokenException>(() => Identity.Initialize());

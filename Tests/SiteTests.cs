@@ -9,14 +9,8 @@ public class SiteTests : SiteContext
 {
     private const string Target = "http://localhost:5200/inloggen";
 
-    private void SignedIn(string access = "", DateTime? accessExpires = null)
-    {
-        Storage.Items["accessToken"] = access.Length > 0 ? access : FakeApi.Jwt();
-        Storage.Items["refreshToken"] = "refresh-1";
-        Storage.Items["accessTokenExpiresAt"] = (accessExpires ?? DateTime.Now.AddHours(1)).ToString("s");
-        Storage.Items["refreshTokenExpiresAt"] = DateTime.Now.AddDays(7).ToString("s");
-        Storage.Items["loginName"] = "jan@branetec.nl";
-    }
+    private void SignedIn(DateTime? accessExpires = null) =>
+        Storage.StoreSession(accessExpires ?? DateTime.Now.AddHours(1));
 
     private void Fill(IRenderedComponent<IdentityServer.Web.App> page, string id, string value) =>
         page.WaitForElement("#" + id).Change(value);
