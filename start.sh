@@ -4,7 +4,7 @@
 # stops them all.
 set -e
 cd "$(dirname "$0")"
-[ -d node_modules ] || npm ci
+[ -d node_modules/material-symbols ] || npm ci
 npm run css
 dotnet build BraneTec.slnx
 trap 'kill 0' EXIT
