@@ -6,12 +6,14 @@ using System.Text;
 namespace BraneTec.Web.Tests;
 
 /// <summary>
-/// HTTP handler whose answers the test gives, keyed by method and path; it records every request.
+/// HTTP handler whose answers the test gives, keyed by method and path, after Delay; it records
+/// every request.
 /// </summary>
 public class FakeApi : HttpMessageHandler
 {
     public Dictionary<string, Queue<(HttpStatusCode Status, string Body)>> Answers { get; } = new();
     public List<(string Call, Uri Uri, string Body, string? Authorization)> Requests { get; } = new();
+    public TimeSpan Delay { get; set; }
 
     public void Answer(string call, HttpStatusCode status, string body = "")
     {
@@ -34,6 +36,7 @@ public class FakeApi : HttpMessageHandler
         var call = request.Method + " " + request.RequestUri!.AbsolutePath.TrimStart('/');
         var body = request.Content == null ? "" : await request.Content.ReadAsStringAsync(cancellationToken);
         Requests.Add((call, request.RequestUri, body, request.Headers.Authorization?.ToString()));
+        await Task.Delay(Delay, cancellationToken);
         var (status, answer) = Answers.TryGetValue(call, out var queue) && queue.Count > 0 ? queue.Dequeue() : (HttpStatusCode.NotFound, "");
         return new HttpResponseMessage(status) { Content = new StringContent(answer, Encoding.UTF8, "application/json") };
     }

@@ -1,10 +1,13 @@
 using System.Net;
+using System.Reflection;
+using System.Web;
 using BraneTec.Shared.Web.Common.Auth.Exceptions;
 using BraneTec.Shared.Web.Common.Components.Auth;
 using BraneTec.Shared.Web.Common.Components.Elements;
 using BraneTec.Shared.Web.Common.Components.Flashes;
 using BraneTec.Shared.Web.Common.Components.Forms;
 using BraneTec.Shared.Web.Common.Components.Lists;
+using BraneTec.Shared.Web.Common.Components.Navigation;
 using BraneTec.Shared.Web.Common.Components.Sections;
 using BraneTec.Shared.Web.Common.Components.Tables;
 using BraneTec.Shared.Web.Common.Flashes;
@@ -44,11 +47,12 @@ public class LibraryTests : LibraryContext
     [Fact]
     public void Inlogger_without_tokens_sends_the_browser_to_the_site_with_itself_as_redirect()
     {
-        Navigation.NavigateTo("/inloggen");
+        Navigation.NavigateTo("/inloggen?a=1&b=2");
 
         Render<Inlogger>(p => p.Add(i => i.Homepage, "/"));
 
-        Assert.Equal("http://localhost:5000/inloggen?redirect=http://localhost/inloggen", Navigation.Uri);
+        Assert.StartsWith("http://localhost:5000/inloggen?redirect=", Navigation.Uri);
+        Assert.Equal("http://localhost/inloggen?a=1&b=2", HttpUtility.ParseQueryString(new Uri(Navigation.Uri).Query)["redirect"]);
     }
 
     [Fact]
@@ -137,8 +141,9 @@ public class LibraryTests : LibraryContext
         Storage.StoreSession(DateTime.Now.AddMinutes(-5));
         Api.Answer("POST User/refresh-token", HttpStatusCode.Unauthorized);
 
-        await Assert.ThrowsAsync<ExpiredTokenException>(() => Identity.Initialize());
+        var refused = await Assert.ThrowsAsync<ExpiredTokenException>(() => Identity.Initialize());
 
+        Assert.IsType<IncorrectRefreshTokenException>(refused.InnerException);
         Assert.Null(Identity.Token);
         Assert.False(Storage.Items.ContainsKey("accessToken"));
         await Assert.ThrowsAsync<ExpiredTokenException>(() => Identity.Request(AppClient, HttpMethod.Get, "items.json"));
@@ -161,7 +166,9 @@ public class LibraryTests : LibraryContext
     public async Task SidebarLayout_shows_the_modules_keeps_collapse_and_tab_and_the_profile_menu()
     {
         await SignedIn();
+        Storage.Items["AgroCommon_theme"] = "dark";
         var layout = Render<SidebarLayout>();
+        Assert.Contains("dark", layout.Find("main").ClassList);
 
         layout.Find("aside > button").Click();
         Assert.Contains("ac-w-[0px]", Render<SidebarLayout>().Find("aside").ClassName);
@@ -208,12 +215,16 @@ public class LibraryTests : LibraryContext
     }
 
     [Fact]
-    public void FlashService_replaces_a_flash_with_the_same_text_and_expires_it()
+    public async Task FlashService_replaces_a_flash_with_the_same_text_and_expires_it()
     {
-        Flashes.AddFlash(new Flash("Opgeslagen.", FlashTypes.SUCCESS));
         var second = new Flash("Opgeslagen.", FlashTypes.SUCCESS);
-        Flashes.AddFlash(second);
-        Flashes.AddFlash(new Flash("Opgeslagen.", FlashTypes.INFO));
+        // On the renderer's dispatcher, as in the app, so the expiry timers run one at a time.
+        await Renderer.Dispatcher.InvokeAsync(() =>
+        {
+            Flashes.AddFlash(new Flash("Opgeslagen.", FlashTypes.SUCCESS));
+            Flashes.AddFlash(second);
+            Flashes.AddFlash(new Flash("Opgeslagen.", FlashTypes.INFO));
+        });
 
         Assert.Equal(2, Flashes.Flashes.Count);
         Assert.Contains(second, Flashes.Flashes);
@@ -286,6 +297,39 @@ public class LibraryTests : LibraryContext
         list.WaitForAssertion(() => Assert.Equal(new[] { false, true }, list.FindComponents<ListItem>().Select(i => i.Instance.ContextMenuOpened)));
         Assert.Equal("Ploeg", list.Instance.ContextItem);
         Assert.Equal((40, 30), (list.FindComponents<ListItem>()[0].Instance.ContextMenuXPos, list.FindComponents<ListItem>()[0].Instance.ContextMenuYPos));
+    }
+
+    private static int Handlers(ListState state, string name) =>
+        ((Delegate?)typeof(ListState).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(state))?.GetInvocationList().Length ?? 0;
+
+    [Fact]
+    public async Task List_children_let_go_of_the_state_once_removed()
+    {
+        var list = Render<BaseList>(p => p.Add(l => l.Items, new List<string> { "Tractor", "Ploeg" }).Add(l => l.ItemsLoaded, true));
+
+        var state = list.Instance;
+
+        list.Render(p => p.Add(l => l.Items, new List<string> { "Tractor" }));
+
+        Assert.Equal(1, Handlers(state, "SelectedItemChange"));
+        Assert.Equal(1, Handlers(state, "ContextItemChange"));
+        await DisposeComponentsAsync();
+        Assert.Equal(0, Handlers(state, "SidebarOpenChange") + Handlers(state, "SelectedItemChange"));
+    }
+
+    [Fact]
+    public async Task Sidebar_navigation_items_follow_the_address_until_removed()
+    {
+        var root = Render<SidebarNavigationRootItem>(p => p.Add(r => r.Anchor, "/items").Add(r => r.Text, "Items")).Instance;
+        var sub = Render<SidebarNavigationSubItem>(p => p.Add(s => s.Anchor, "/items#tabel").Add(s => s.Text, "Tabel")).Instance;
+
+        Navigation.NavigateTo("/items#tabel");
+        Assert.True(root.Selected && sub.Selected);
+        Navigation.NavigateTo("/elders");
+        await DisposeComponentsAsync();
+        Navigation.NavigateTo("/items#tabel");
+
+        Assert.False(root.Selected || sub.Selected);
     }
 
     [Fact]

@@ -160,6 +160,25 @@ public class SiteTests : SiteContext
 
         Assert.Equal("refresh-2", token.RefreshToken);
         Assert.False(token.AccessTokenExpired());
+        Assert.Equal("jan@branetec.nl", Identity.UserData!.loginName);
+        Assert.Equal("jan@branetec.nl", Storage.Items["loginName"]);
+    }
+
+    [Fact]
+    public async Task Authorized_requests_sent_together_while_renewing_each_carry_the_bearer_token()
+    {
+        Api.Answer("POST User/authenticate", HttpStatusCode.OK, FakeApi.TokenBody(FakeApi.Jwt(), "refresh-1", DateTime.Now.AddSeconds(30)));
+        Api.Answer("POST User/refresh-token", HttpStatusCode.OK, FakeApi.TokenBody(FakeApi.Jwt(), "refresh-1", DateTime.Now.AddMinutes(5)));
+        Api.Answer("POST User/refresh-token", HttpStatusCode.OK, FakeApi.TokenBody(FakeApi.Jwt(), "refresh-1", DateTime.Now.AddMinutes(5)));
+        await Identity.authenticateWithPassword("jan@branetec.nl", "Welkom123");
+        Api.Delay = TimeSpan.FromMilliseconds(50);
+
+        await Renderer.Dispatcher.InvokeAsync(() => Task.WhenAll(
+            Identity.request(HttpMethod.Get, "User/profile"), Identity.request(HttpMethod.Get, "User/profile")));
+
+        var sent = Api.Requests.Where(r => r.Call == "GET User/profile").ToList();
+        Assert.Equal(2, sent.Count);
+        Assert.All(sent, r => Assert.Equal("Bearer " + Identity.Token!.AccessToken, r.Authorization));
     }
 
     [Fact]
@@ -179,6 +198,22 @@ public class SiteTests : SiteContext
         page.Find("#profileDropdownAgroCommon button").Click();
         page.WaitForAssertion(() => Assert.Contains("Profiel", page.Find("#profileDropdownAgroCommon").TextContent));
         Assert.Equal("J", page.Find("#profileDropdownAgroCommon button div").TextContent);
+    }
+
+    [Theory]
+    [InlineData("/instellingen", "Profiel")]
+    [InlineData("/wachtwoord-vergeten", "Wachtwoord vergeten")]
+    public async Task A_removed_layout_no_longer_follows_sign_out(string path, string heading)
+    {
+        SignedIn();
+        var page = Open(path);
+        page.WaitForAssertion(() => Assert.Contains(heading, page.Markup));
+
+        await DisposeComponentsAsync();
+        await Identity.signOut();
+        await Renderer.Dispatcher.InvokeAsync(() => { });
+
+        Assert.EndsWith(path, Navigation.Uri);
     }
 
     [Fact]
@@ -206,15 +241,16 @@ public class SiteTests : SiteContext
     [Fact]
     public void Forgot_password_asks_for_a_reset_link_for_the_name()
     {
-        Api.Answer("GET User/forgot-password/jan@branetec.nl", HttpStatusCode.OK);
+        Api.Answer("GET User/forgot-password/jan+werk@branetec.nl", HttpStatusCode.OK);
         var page = Open("/wachtwoord-vergeten");
 
-        Fill(page, "name", "jan@branetec.nl");
+        Fill(page, "name", "jan+werk@branetec.nl");
         page.Find("form").Submit();
 
         page.WaitForAssertion(() => Assert.Contains("Email met een reset link is verstuurd.", page.Markup));
-        var callback = HttpUtility.ParseQueryString(Api.Requests.Single().Uri.Query)["callback"];
-        Assert.Equal("http://localhost:5000/wachtwoord-veranderen?name=jan@branetec.nl&redirectTo=/inloggen&resetLinkId=", callback);
+        var callback = HttpUtility.ParseQueryString(Api.Requests.Single().Uri.Query)["callback"]!;
+        Assert.Equal("http://localhost:5000/wachtwoord-veranderen?name=jan%2bwerk%40branetec.nl&redirectTo=/inloggen&resetLinkId=", callback);
+        Assert.Equal("jan+werk@branetec.nl", HttpUtility.ParseQueryString(new Uri(callback).Query)["name"]);
     }
 
     [Fact]

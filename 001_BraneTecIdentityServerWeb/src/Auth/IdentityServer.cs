@@ -233,9 +233,9 @@ namespace BraneTec.IdentityServer.Web.Auth
         public async Task<IIdentityServerToken?> getToken()
         {
             // Renews the pair when the access token is within a minute of expiry and the refresh
-            // token can still be used.
+            // token can still be used; the signed-in login name is kept.
             if (Token != null && Token.AccessTokenExpired() && !Token.RefreshTokenExpired()) {
-                await authenticateWithRefreshToken(Token.RefreshToken);
+                await authenticateWithRefreshToken(Token.RefreshToken, UserData?.loginName ?? "");
             }
             
             return Token;
@@ -357,7 +357,7 @@ namespace BraneTec.IdentityServer.Web.Auth
         private async Task<bool> GetUserForgotPassword(string name) {
             // The callback URL ends with an empty resetLinkId parameter for the service to append
             // the link id to.
-            var response = await request(HttpMethod.Get, "User/forgot-password/"+ name + "?callback=" + HttpUtility.UrlEncode(_options.ResetPasswordLinkCallback + "?name=" + name + "&redirectTo=/inloggen&resetLinkId="), false);
+            var response = await request(HttpMethod.Get, "User/forgot-password/"+ name + "?callback=" + HttpUtility.UrlEncode(_options.ResetPasswordLinkCallback + "?name=" + HttpUtility.UrlEncode(name) + "&redirectTo=/inloggen&resetLinkId="), false);
 
             switch(response.StatusCode) {
                 case System.Net.HttpStatusCode.OK:
@@ -411,8 +411,8 @@ namespace BraneTec.IdentityServer.Web.Auth
 
                 if (withAuthorization)
                 {
-                    // The header lives on the shared client, so the previous bearer value is
-                    // removed before a new one is added.
+                    // The bearer value goes on this request alone, so requests that run at the same
+                    // time don't share it; a value left on the shared client is removed.
                     if (Client.DefaultRequestHeaders.Contains("Authorization"))
                         Client.DefaultRequestHeaders.Remove("Authorization");
 
@@ -420,7 +420,7 @@ namespace BraneTec.IdentityServer.Web.Auth
                         throw new Exception("Token nodig om server requests uit te voeren.");
 
                     // getToken may refresh first, so the header carries a current access token.
-                    Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + (await getToken())?.AccessToken.ToString());
+                    request.Headers.Add("Authorization", "Bearer " + (await getToken())?.AccessToken.ToString());
                 }
 
                 if (!string.IsNullOrEmpty(_options.APIVersion) && !Client.DefaultRequestHeaders.Contains("x-api-version"))

@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Components.Web;
 namespace BraneTec.IdentityServer.Web.Layouts
 {
     // Base layout that handles some basic authorization management
-    public class BaseLayout : LayoutComponentBase
+    public class BaseLayout : LayoutComponentBase, IDisposable
     {
         [Inject] public IIdentityServer IdentityServer { get; set; } = null!;
         [Inject] public NavigationManager NavManager { get; set; } = null!;

@@ -8,7 +8,7 @@ namespace BraneTec.IdentityServer.Web.Layouts
     /// Unlike BaseLayout this layout does not redirect when initialization fails, so a signed-out
     /// user can still see login pages.
     /// </summary>
-    public class UnauthorisedLayout : LayoutComponentBase
+    public class UnauthorisedLayout : LayoutComponentBase, IDisposable
     {
         // Layout for unauthorised users, but also for logged in users on a 'login' URL
         [Inject] private NavigationManager NavManager { get; set; } = null!;

@@ -72,8 +72,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
                     boxBuilder.AddAttribute(17, "Model", formitems);
                     boxBuilder.AddAttribute(18, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleSubmit));
                     boxBuilder.AddAttribute(19, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder => {
-                        // An earlier error message is kept on a later successful submit, since
-                        // only the catch block writes errors.
+                        // A successful submit clears an earlier error message.
                         if(errors.Length > 0) {
                             formBuilder.OpenElement(20, "p");
                             formBuilder.AddAttribute(21, "class", "text-red-500");
@@ -155,6 +154,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
             try {
                 await this.IdentityServer.forgotPasswordForUser(formitems.name);
                 success = true;
+                errors = string.Empty;
             } catch(System.Exception ex) {
                 errors = ex.Message;
             }

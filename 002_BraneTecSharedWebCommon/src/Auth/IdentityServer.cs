@@ -232,16 +232,16 @@ namespace BraneTec.Shared.Web.Common.Auth
         {
             Console.WriteLine("Signing out...");
             // Clearing Token also removes all four token keys from sessionStorage and raises
-            // OnTokenChange.
-            Token = null;
+            // OnTokenChange, after the user data is gone.
             UserData = null;
+            Token = null;
         }
 
         public void Authenticate(string accessToken, string refreshToken, DateTime accessTokenExpires, DateTime refreshTokenExpires, string loginName = "")
         {
-            // Token must be set first, because UserData is built from its access token.
+            // UserData is set first, so OnTokenChange subscribers already see the new user.
+            this.UserData = CreateUserData(accessToken, loginName);
             this.Token = new IdentityServerToken(accessToken, refreshToken, accessTokenExpires, refreshTokenExpires);
-            this.UserData = CreateUserData(Token.AccessToken, loginName);
         }
 
         public HttpClient Client
@@ -333,11 +333,11 @@ namespace BraneTec.Shared.Web.Common.Auth
             var response = await client.SendAsync(request);
 
             // Only one refresh-and-retry is attempted, which prevents a loop on repeated 401
-            // responses.
+            // responses. A call without authorization gets its 401 back, as RefreshToken expects.
             if(response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
             {
                 if (!withAuthorization) {
-                    throw new Exception("Aanvraag was niet geautoriseerd maar autorisatie is verplicht.");
+                    return response;
                 }
 
                 try

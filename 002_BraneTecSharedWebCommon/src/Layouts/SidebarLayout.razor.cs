@@ -50,7 +50,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
             ChangeCollapse(true);
         })));
         __builder.AddAttribute(18, "type", "button");
-        __builder.AddAttribute(19, "class", (!MenuCollapsed && MenuTabModules ? "ac-bg-white ac-bg-opacity-20 ac-ac-flex lg:ac-hidden" : "ac-hidden") + " ac-flex-grow ac-w-full ac-h-14 ac-group hover:ac-bg-white hover:ac-bg-opacity-20 ac-duration-150 ac-px-5 ac-items-center ac-gap-1");
+        __builder.AddAttribute(19, "class", (!MenuCollapsed && MenuTabModules ? "ac-bg-white ac-bg-opacity-20 ac-flex lg:ac-hidden" : "ac-hidden") + " ac-flex-grow ac-w-full ac-h-14 ac-group hover:ac-bg-white hover:ac-bg-opacity-20 ac-duration-150 ac-px-5 ac-items-center ac-gap-1");
         __builder.AddMarkupContent(20, "<span class=\"material-symbols-rounded\" style=\"font-size: 2em !important;\">close</span>");
         __builder.CloseElement();
         __builder.AddMarkupContent(21, "\n\n            ");
@@ -84,7 +84,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
             ChangeCollapse(true);
         })));
         __builder.AddAttribute(38, "type", "button");
-        __builder.AddAttribute(39, "class", (!MenuCollapsed && !MenuTabModules ? "ac-bg-white ac-bg-opacity-20 ac-ac-flex lg:ac-hidden" : "ac-hidden") + " ac-flex-grow ac-w-full ac-h-14 ac-group hover:ac-bg-white hover:ac-bg-opacity-20 ac-duration-150 ac-px-5 ac-items-center");
+        __builder.AddAttribute(39, "class", (!MenuCollapsed && !MenuTabModules ? "ac-bg-white ac-bg-opacity-20 ac-flex lg:ac-hidden" : "ac-hidden") + " ac-flex-grow ac-w-full ac-h-14 ac-group hover:ac-bg-white hover:ac-bg-opacity-20 ac-duration-150 ac-px-5 ac-items-center");
         __builder.AddMarkupContent(40, "<span class=\"material-symbols-rounded\" style=\"font-size: 2em !important;\">close</span>");
         __builder.CloseElement();
         __builder.CloseElement();

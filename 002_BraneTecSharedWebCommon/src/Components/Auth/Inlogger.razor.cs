@@ -62,6 +62,6 @@ public partial class Inlogger : ComponentBase
             return;
         }
 
-        NavManager.NavigateTo(IS.Options.WebsiteAddress + "/inloggen?redirect=" + NavManager.Uri, false, false);
+        NavManager.NavigateTo(IS.Options.WebsiteAddress + "/inloggen?redirect=" + Uri.EscapeDataString(NavManager.Uri), false, false);
     }
 }

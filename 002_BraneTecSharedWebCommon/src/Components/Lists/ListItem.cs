@@ -10,7 +10,7 @@ namespace BraneTec.Shared.Web.Common.Components.Lists;
 /// plain link on small screens. Selection and the open context menu are shared with other items
 /// through the cascaded State.
 /// </summary>
-public class ListItem: ComponentBase
+public class ListItem: ComponentBase, IDisposable
 {
     [Inject]
     private IJSRuntime JS { get; set; } = default!;
@@ -48,6 +48,9 @@ public class ListItem: ComponentBase
     public bool ContextMenuOpened = false;
     public int ContextMenuXPos = 0;
     public int ContextMenuYPos = 0;
+
+    private Action<string>? selectedItemChanged;
+    private Action<string>? contextItemChanged;
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
@@ -148,8 +151,7 @@ public class ListItem: ComponentBase
     }
 
     /// <summary>
-    /// Handlers are attached to State but never detached, so State keeps a reference to this item
-    /// after it is removed.
+    /// Handlers are attached to State here and detached in Dispose, so a removed item is let go.
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
@@ -157,7 +159,7 @@ public class ListItem: ComponentBase
         {
             // Every item redraws on any selection change, so the previously selected item loses
             // its highlight.
-            State.SelectedItemChange += (e) =>
+            State.SelectedItemChange += selectedItemChanged = (e) =>
             {
                 StateHasChanged();
             };
@@ -167,7 +169,7 @@ public class ListItem: ComponentBase
         {
             // When another item opens its menu, this item closes its own, so at most one menu is
             // open.
-            State.ContextItemChange += async (e) =>
+            State.ContextItemChange += contextItemChanged = async (e) =>
             {
                 await ContextChange(e);
             };
@@ -226,5 +228,14 @@ public class ListItem: ComponentBase
         // The delay lets other items handle the context change before this menu is shown.
         await Task.Delay(100);
         ContextMenuOpened = true;
+    }
+
+    public void Dispose()
+    {
+        if (State != null)
+        {
+            State.SelectedItemChange -= selectedItemChanged;
+            State.ContextItemChange -= contextItemChanged;
+        }
     }
 }

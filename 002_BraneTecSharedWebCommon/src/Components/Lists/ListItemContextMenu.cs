@@ -28,8 +28,8 @@ public class ListItemContextMenu: ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         string visibility = Open ? "ac-block" : "ac-hidden";
-        // The open state gets the fadeOut class and the closed state gets fadeIn.
-        string animation = Open ? "fadeOut" : "fadeIn";
+        // The open state gets the fadeIn class and the closed state gets fadeOut.
+        string animation = Open ? "fadeIn" : "fadeOut";
 
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "class", "ac-flex ac-cursor-default ac-flex-col ac-gap-1 ac-z-50 ac-bg-foreground ac-rounded-lg ac-shadow-xl ac-py-3 ac-px-1 ac-border-2 ac-border-items ac-absolute " + visibility + " " + animation);

@@ -18,6 +18,7 @@ public class ListSidebar: ComponentBase, IDisposable
     public double SidebarWidth { get; set; } = 0;
     public double StarterX { get; set; } = 0;
     public double SidebarWidthSaved { get; set; } = 0;
+    private Action<bool>? sidebarOpenChanged;
 
     [CascadingParameter]
     public IListState? State { get; set; }
@@ -125,7 +126,7 @@ public class ListSidebar: ComponentBase, IDisposable
         await base.OnInitializedAsync();;
         if (State != null)
         {
-            State.SidebarOpenChange += async (e) =>
+            State.SidebarOpenChange += sidebarOpenChanged = async (e) =>
             {
                 await SidebarAction(e);
             };
@@ -250,6 +251,8 @@ public class ListSidebar: ComponentBase, IDisposable
     public async void Dispose()
     {
         GC.SuppressFinalize(this);
+        if (State != null)
+            State.SidebarOpenChange -= sidebarOpenChanged;
         if (ObjectReference != null)
         {
             await JS.InvokeVoidAsync("blazorExtensions.CaptureMouseEvents", ObjectReference, false);

@@ -7,7 +7,7 @@ namespace BraneTec.Shared.Web.Common.Components.Navigation;
 /// Sidebar entry that marks itself selected when the current URL contains its Anchor or any of its
 /// SubAnchors, and only then shows its child entries.
 /// </summary>
-public class SidebarNavigationRootItem : ComponentBase
+public class SidebarNavigationRootItem : ComponentBase, IDisposable
 {
     [Parameter]
     public bool Selected { get; set; }
@@ -122,5 +122,10 @@ public class SidebarNavigationRootItem : ComponentBase
         }
 
         StateHasChanged();
+    }
+
+    public void Dispose()
+    {
+        NavManager.LocationChanged -= LocationChanged;
     }
 }

@@ -7,7 +7,7 @@ namespace BraneTec.Shared.Web.Common.Components.Navigation;
 /// <summary>
 /// Sidebar sub-link that bolds itself when the current URL contains its Anchor.
 /// </summary>
-public class SidebarNavigationSubItem : ComponentBase
+public class SidebarNavigationSubItem : ComponentBase, IDisposable
 {
     [Parameter]
     public bool Selected { get; set; }
@@ -77,5 +77,10 @@ public class SidebarNavigationSubItem : ComponentBase
     {
         Selected = NavManager.Uri.Contains(Anchor);
         StateHasChanged();
+    }
+
+    public void Dispose()
+    {
+        NavManager.LocationChanged -= LocationChanged;
     }
 }
