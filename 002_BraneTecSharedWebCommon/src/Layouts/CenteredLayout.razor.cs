@@ -51,7 +51,7 @@ namespace BraneTec.Shared.Web.Common.Layouts
             __builder.CloseElement();
             // The search area is left out entirely when no Search fragment is given, rather than
             // rendered empty.
-            if ((Search != null))
+            if (Search != null)
             {
                 __builder.OpenElement(22, "div");
                 __builder.AddAttribute(23, "class", "ac-hidden lg:ac-flex ac-flex-grow ac-w-full ac-z-10");
@@ -60,7 +60,7 @@ namespace BraneTec.Shared.Web.Common.Layouts
             }
             __builder.OpenElement(25, "div");
             __builder.AddAttribute(26, "class", "ac-flex ac-items-center ac-gap-4 ac-flex-none ac-z-10");
-            if ((ExtraButtons != null))
+            if (ExtraButtons != null)
             {
                 __builder.OpenElement(27, "div");
                 __builder.AddAttribute(28, "class", "ac-flex ac-items-center");
@@ -79,9 +79,9 @@ namespace BraneTec.Shared.Web.Common.Layouts
                 else
                 {
                     __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.ProfileDropdown>(31);
-                    __builder.AddAttribute(32, "Settings", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(ProfileSettings));
-                    __builder.AddAttribute(33, "Logout", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(ProfileLogout));
-                    __builder.AddAttribute(34, "Username", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(ProfileUsername));
+                    __builder.AddAttribute(32, "Settings", ProfileSettings);
+                    __builder.AddAttribute(33, "Logout", ProfileLogout);
+                    __builder.AddAttribute(34, "Username", ProfileUsername);
                     __builder.CloseComponent();
                 }
             }

@@ -29,11 +29,11 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.AddAttribute(9, "class", "lg:ac-w-[300px] ac-flex ac-flex-none ac-z-10");
         __builder.OpenElement(10, "button");
         // The apps button opens the module tab and expands the menu.
-        __builder.AddAttribute(11, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Action)(() =>
+        __builder.AddAttribute(11, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
         {
             ChangeTab(true);
             ChangeCollapse(false);
-        })));
+        }));
         __builder.AddAttribute(12, "type", "button");
         // While the module tab is open and expanded, this button is hidden below the lg breakpoint
         // so the close button next to it takes its place.
@@ -44,22 +44,22 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.OpenElement(16, "button");
         // The close button shows only on small screens and collapses the menu back to the page
         // tab.
-        __builder.AddAttribute(17, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Action)(() =>
+        __builder.AddAttribute(17, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
         {
             ChangeTab(false);
             ChangeCollapse(true);
-        })));
+        }));
         __builder.AddAttribute(18, "type", "button");
         __builder.AddAttribute(19, "class", (!MenuCollapsed && MenuTabModules ? "ac-bg-white ac-bg-opacity-20 ac-flex lg:ac-hidden" : "ac-hidden") + " ac-flex-grow ac-w-full ac-h-14 ac-group hover:ac-bg-white hover:ac-bg-opacity-20 ac-duration-150 ac-px-5 ac-items-center ac-gap-1");
         __builder.AddMarkupContent(20, "<span class=\"material-symbols-rounded\" style=\"font-size: 2em !important;\">close</span>");
         __builder.CloseElement();
         __builder.AddMarkupContent(21, "\n\n            ");
         __builder.OpenElement(22, "button");
-        __builder.AddAttribute(23, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Action)(() =>
+        __builder.AddAttribute(23, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
         {
             ChangeTab(false);
             ChangeCollapse(false);
-        })));
+        }));
         __builder.AddAttribute(24, "type", "button");
         // The logo button shows the page tab (HeaderContents) expanded; its highlight and hide
         // rules mirror the apps button with MenuTabModules negated.
@@ -78,17 +78,17 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.CloseElement();
         __builder.AddMarkupContent(35, "\n            ");
         __builder.OpenElement(36, "button");
-        __builder.AddAttribute(37, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Action)(() =>
+        __builder.AddAttribute(37, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
         {
             ChangeTab(false);
             ChangeCollapse(true);
-        })));
+        }));
         __builder.AddAttribute(38, "type", "button");
         __builder.AddAttribute(39, "class", (!MenuCollapsed && !MenuTabModules ? "ac-bg-white ac-bg-opacity-20 ac-flex lg:ac-hidden" : "ac-hidden") + " ac-flex-grow ac-w-full ac-h-14 ac-group hover:ac-bg-white hover:ac-bg-opacity-20 ac-duration-150 ac-px-5 ac-items-center");
         __builder.AddMarkupContent(40, "<span class=\"material-symbols-rounded\" style=\"font-size: 2em !important;\">close</span>");
         __builder.CloseElement();
         __builder.CloseElement();
-        if ((Search != null))
+        if (Search != null)
         {
             __builder.OpenElement(41, "div");
             __builder.AddAttribute(42, "class", "ac-hidden lg:ac-flex ac-flex-grow ac-w-full ac-z-10");
@@ -97,7 +97,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         }
         __builder.OpenElement(44, "div");
         __builder.AddAttribute(45, "class", "ac-flex ac-items-center ac-gap-4 ac-flex-none ac-z-10");
-        if ((ExtraButtons != null))
+        if (ExtraButtons != null)
         {
             __builder.OpenElement(46, "div");
             __builder.AddAttribute(47, "class", "ac-flex ac-items-center");
@@ -107,11 +107,11 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.ProfileDropdown>(49);
         // Settings and logout links are built from the identity server's website address, so that
         // address must not end with a slash to avoid a double slash.
-        __builder.AddAttribute(50, "Settings", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(IS.Options.WebsiteAddress + "/instellingen"));
-        __builder.AddAttribute(51, "Logout", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(IS.Options.WebsiteAddress + "/uitloggen"));
+        __builder.AddAttribute(50, "Settings", IS.Options.WebsiteAddress + "/instellingen");
+        __builder.AddAttribute(51, "Logout", IS.Options.WebsiteAddress + "/uitloggen");
         // Username is null when no user data is loaded yet; the null-conditional keeps rendering
         // from throwing.
-        __builder.AddAttribute(52, "Username", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(IS.UserData?.name));
+        __builder.AddAttribute(52, "Username", IS.UserData?.name);
         __builder.AddAttribute(53, "LogoutText", "Uitloggen");
         __builder.CloseComponent();
         __builder.CloseElement();
@@ -130,9 +130,9 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
             foreach (var item in ModuleService.GetModules())
             {
                 __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Navigation.SidebarNavigationRootItem>(60);
-                __builder.AddAttribute(61, "Anchor", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(item.Url));
-                __builder.AddAttribute(62, "Text", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(item.Name));
-                __builder.AddAttribute(63, "Image", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(item.Image));
+                __builder.AddAttribute(61, "Anchor", item.Url);
+                __builder.AddAttribute(62, "Text", item.Name);
+                __builder.AddAttribute(63, "Image", item.Image);
                 __builder.CloseComponent();
             }
         }
@@ -145,7 +145,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.OpenElement(66, "button");
         // Toggle shown only on large screens; small screens close the menu through the header
         // close buttons instead.
-        __builder.AddAttribute(67, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Func<System.Threading.Tasks.Task>)(() => ChangeCollapse(!MenuCollapsed))));
+        __builder.AddAttribute(67, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => ChangeCollapse(!MenuCollapsed)));
         __builder.AddAttribute(68, "class", "lg:ac-block ac-hidden ac-bg-white ac-bg-opacity-5 hover:ac-bg-opacity-20 ac-rounded-full ac-px-4 ac-text-left");
         __builder.OpenElement(69, "span");
         __builder.AddAttribute(70, "style", "font-size: 2rem !important;");

@@ -15,7 +15,6 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
     /// </summary>
     public class ButtonConfirm : ComponentBase
     {
-        #pragma warning disable 1998
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             // A disabled button renders without click handler and without modal, so ClickAction
@@ -23,7 +22,7 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
             if (ButtonType == "disabled")
             {
                 __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Button>(0);
-                __builder.AddAttribute(1, "ButtonType", (object?)"disabled");
+                __builder.AddAttribute(1, "ButtonType", "disabled");
                 __builder.AddAttribute(2, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(3, ChildContent);
                 }));
@@ -32,16 +31,16 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
             }
 
             __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Button>(4);
-            __builder.AddAttribute(5, "ButtonType", (object?)ButtonType);
+            __builder.AddAttribute(5, "ButtonType", ButtonType);
             __builder.AddAttribute(6, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HandleClick));
             __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.AddContent(8, ChildContent);
             }));
             __builder.CloseComponent();
             __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.Modal>(9);
-            __builder.AddAttribute(10, "Title", (object?)"Weet je het zeker?");
-            __builder.AddAttribute(11, "Icon", (object?)"info");
-            __builder.AddAttribute(12, "ID", (object?)ButtonId);
+            __builder.AddAttribute(10, "Title", "Weet je het zeker?");
+            __builder.AddAttribute(11, "Icon", "info");
+            __builder.AddAttribute(12, "ID", ButtonId);
             __builder.AddAttribute(13, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.OpenElement(14, "p");
                 __builder2.AddAttribute(15, "class", "ac-max-w-[600px] ac-flex ac-justify-center ac-mx-auto ac-text-center");
@@ -105,7 +104,6 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
             }));
             __builder.CloseComponent();
         }
-        #pragma warning restore 1998
         [Parameter] public RenderFragment? ChildContent { get; set; }
         [Parameter] public string ButtonType { get; set; } = "normal";
 

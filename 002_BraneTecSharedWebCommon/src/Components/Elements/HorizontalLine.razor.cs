@@ -5,11 +5,9 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
     /// </summary>
     public class HorizontalLine : Microsoft.AspNetCore.Components.ComponentBase
     {
-        #pragma warning disable 1998
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
             __builder.AddMarkupContent(0, "<hr class=\"ac-border-black ac-border-opacity-30 ac-border-1 ac-my-3 ac-w-3/4 ac-mx-auto\">");
         }
-        #pragma warning restore 1998
     }
 }

@@ -9,16 +9,13 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
     /// </summary>
     public class Loading : ComponentBase
     {
-        #pragma warning disable 1998
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
-    if (Active)
-    {
-        __builder.AddMarkupContent(0, "<div class=\"ac-w-full ac-p-10 lg:ac-p-20 ac-text-center ac-text-4xl lg:ac-text-8xl ac-font-extrabold ac-text-branetec-highlight\"><span class=\"material-symbols-rounded ac-animate-spin ac-m-0 ac-p-0 ac-leading-none\" style=\"font-size: 1em !important;\">\n            refresh\n        </span></div>");
-    }
-
+            if (Active)
+            {
+                __builder.AddMarkupContent(0, "<div class=\"ac-w-full ac-p-10 lg:ac-p-20 ac-text-center ac-text-4xl lg:ac-text-8xl ac-font-extrabold ac-text-branetec-highlight\"><span class=\"material-symbols-rounded ac-animate-spin ac-m-0 ac-p-0 ac-leading-none\" style=\"font-size: 1em !important;\">\n            refresh\n        </span></div>");
+            }
         }
-        #pragma warning restore 1998
-[Parameter] public bool Active { get; set; } = true;
+        [Parameter] public bool Active { get; set; } = true;
     }
 }

@@ -10,7 +10,6 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
     /// </summary>
     public class Tooltip : ComponentBase
     {
-        #pragma warning disable 1998
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenElement(0, "div");
@@ -23,8 +22,7 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
             __builder.AddContent(6, ChildContent);
             __builder.CloseElement();
         }
-        #pragma warning restore 1998
-[Parameter] public RenderFragment? ChildContent { get; set; }
+        [Parameter] public RenderFragment? ChildContent { get; set; }
 
         [Parameter]
         public string? Text { get; set; }

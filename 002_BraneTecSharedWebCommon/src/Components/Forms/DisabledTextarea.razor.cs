@@ -3,7 +3,7 @@ namespace BraneTec.Shared.Web.Common.Components.Forms;
 
 public class DisabledTextarea : ComponentBase
 {
-    protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         // A div rather than a textarea, so long text wraps and scrolls while staying read-only.

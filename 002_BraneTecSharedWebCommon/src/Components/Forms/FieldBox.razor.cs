@@ -3,7 +3,7 @@ namespace BraneTec.Shared.Web.Common.Components.Forms;
 
 public class FieldBox : ComponentBase
 {
-    protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         // Stacks a label and its input vertically at full width.
         __builder.OpenElement(0, "div");

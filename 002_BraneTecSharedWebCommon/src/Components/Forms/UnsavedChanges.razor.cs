@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components;
 namespace BraneTec.Shared.Web.Common.Components.Forms;
 public class UnsavedChanges : ComponentBase
 {
-    protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         // Renders nothing when there are no unsaved changes.
         if (Changed)

@@ -4,10 +4,10 @@ namespace BraneTec.Shared.Web.Common.Components.Header;
 
 public class NavigationButton : ComponentBase
 {
-    protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "button");
-        __builder.AddMultipleAttributes(1, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IEnumerable<global::System.Collections.Generic.KeyValuePair<string, object>>>(AdditionalAttributes));
+        __builder.AddMultipleAttributes(1, AdditionalAttributes);
         // Color is appended last, so a caller can add or override text color classes without
         // replacing the base styling.
         __builder.AddAttribute(2, "class", "ac-py-1 ac-px-4 hover:ac-bg-branetec-accent ac-rounded-lg hover:ac-shadow ac-duration-100 ac-inline-flex ac-items-center ac-gap-1 ac-h-8 " + Color);

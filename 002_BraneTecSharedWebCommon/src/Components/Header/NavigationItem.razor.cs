@@ -3,7 +3,7 @@ namespace BraneTec.Shared.Web.Common.Components.Header;
 
 public class NavigationItem : ComponentBase
 {
-    protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "a");
         __builder.AddAttribute(1, "href", Link);
