@@ -82,7 +82,7 @@ namespace BraneTec.IdentityServer.Web.Auth
 
         ///////////////////////////////
         // OnChange Methods
-        public event System.Action? OnChange;
+        public event Action? OnChange;
         private void NotifyStateChanged() => OnChange?.Invoke();
 
         ///////////////////////////////

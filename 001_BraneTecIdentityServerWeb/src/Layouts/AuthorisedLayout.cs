@@ -1,5 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
+using BraneTec.Shared.Web.Common.Layouts;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.IdentityServer.Web.Layouts
 {
@@ -9,7 +11,7 @@ namespace BraneTec.IdentityServer.Web.Layouts
         [Inject] private IConfiguration Configuration { get; set; } = null!;
         [Inject] private Auth.IIdentityServer IS { get; set; } = null!;
 
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             // Nothing renders until initialization has finished, so the token state below is
             // settled before choosing a layout.
@@ -27,7 +29,7 @@ namespace BraneTec.IdentityServer.Web.Layouts
                 {
                     // Signed-in users get the centered layout with a profile menu linking to
                     // settings and logout.
-                    __builder.OpenComponent<BraneTec.Shared.Web.Common.Layouts.CenteredLayout>(2);
+                    __builder.OpenComponent<CenteredLayout>(2);
                     __builder.AddAttribute(3, "SiteName", "Identity");
                     __builder.AddAttribute(4, "SiteLogo", "images/branetec.png");
                     __builder.AddAttribute(5, "TextColor", "text-inverted");
@@ -39,7 +41,7 @@ namespace BraneTec.IdentityServer.Web.Layouts
                     // may be passed as null.
                     __builder.AddAttribute(10, "ProfileUsername", IS.UserData?.name);
                     __builder.AddAttribute(11, "ProfileLogout", "/uitloggen");
-                    __builder.AddAttribute(12, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
+                    __builder.AddAttribute(12, "Body", (RenderFragment)((__builder2) =>
                     {
                         __builder2.AddContent(13, Body);
                     }));

@@ -1,6 +1,8 @@
 using BraneTec.IdentityServer.Web.Auth;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
+using BraneTec.Shared.Web.Common.Layouts;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.IdentityServer.Web.Layouts
 {
@@ -16,21 +18,21 @@ namespace BraneTec.IdentityServer.Web.Layouts
         [Inject] private IIdentityServer IS { get; set; } = null!;
         protected bool Loaded = false;
 
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             if (Loaded)
             {
                 // A signed-out user sees the centered layout without profile details.
                 if (IS.Token == null)
                 {
-                    __builder.OpenComponent<BraneTec.Shared.Web.Common.Layouts.CenteredLayout>(0);
+                    __builder.OpenComponent<CenteredLayout>(0);
                     __builder.AddAttribute(1, "SiteName", "Identity");
                     __builder.AddAttribute(2, "SiteLogo", "images/branetec.png");
                     __builder.AddAttribute(3, "TextColor", "text-inverted");
                     __builder.AddAttribute(4, "BackgColor", "bg-branetec-highlight bg-opacity-80");
                     __builder.AddAttribute(5, "BackgUrl", "images/cover.jpeg");
                     __builder.AddAttribute(6, "UseProfileDropdown", false);
-                    __builder.AddAttribute(7, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
+                    __builder.AddAttribute(7, "Body", (RenderFragment)((__builder2) =>
                     {
                         __builder2.AddContent(8, Body);
                     }));
@@ -40,7 +42,7 @@ namespace BraneTec.IdentityServer.Web.Layouts
                 {
                     // A user who is already signed in but on a login URL gets the same layout as
                     // authorised pages, with the profile menu.
-                    __builder.OpenComponent<BraneTec.Shared.Web.Common.Layouts.CenteredLayout>(9);
+                    __builder.OpenComponent<CenteredLayout>(9);
                     __builder.AddAttribute(10, "SiteName", "Identity");
                     __builder.AddAttribute(11, "SiteLogo", "images/branetec.png");
                     __builder.AddAttribute(12, "TextColor", "text-inverted");
@@ -50,7 +52,7 @@ namespace BraneTec.IdentityServer.Web.Layouts
                     __builder.AddAttribute(16, "ProfileSettings", "/instellingen");
                     __builder.AddAttribute(17, "ProfileUsername", IS.UserData?.name);
                     __builder.AddAttribute(18, "ProfileLogout", "/uitloggen");
-                    __builder.AddAttribute(19, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
+                    __builder.AddAttribute(19, "Body", (RenderFragment)((__builder2) =>
                     {
                         __builder2.AddContent(20, Body);
                     }));

@@ -5,6 +5,12 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
+using BraneTec.IdentityServer.Web.Auth;
+using BraneTec.IdentityServer.Web.Layouts;
+using BraneTec.IdentityServer.Web.Models;
+using BraneTec.Shared.Web.Common.Components.Elements;
+using BraneTec.Shared.Web.Common.Components.Sections;
+using Microsoft.JSInterop;
 
 namespace BraneTec.IdentityServer.Web.Pages {
 
@@ -12,35 +18,35 @@ namespace BraneTec.IdentityServer.Web.Pages {
     /// Page for changing a password, either with the old password or with a reset link id passed in
     /// the query string; every query value defaults to empty, never null, when absent.
     /// </summary>
-    [Microsoft.AspNetCore.Components.Route("/wachtwoord-veranderen")]
-    [Microsoft.AspNetCore.Components.Layout(typeof(BraneTec.IdentityServer.Web.Layouts.UnauthorisedLayout))]
-    public class ChangePassword : Microsoft.AspNetCore.Components.ComponentBase {
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.Extensions.Configuration.IConfiguration Configuration {
+    [Route("/wachtwoord-veranderen")]
+    [Layout(typeof(UnauthorisedLayout))]
+    public class ChangePassword : ComponentBase {
+        [Inject]
+        private IConfiguration Configuration {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.AspNetCore.Components.NavigationManager NavManager {
+        [Inject]
+        private NavigationManager NavManager {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.JSInterop.IJSRuntime JS {
+        [Inject]
+        private IJSRuntime JS {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private BraneTec.IdentityServer.Web.Auth.IIdentityServer IdentityServer {
+        [Inject]
+        private IIdentityServer IdentityServer {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Parameter]
-        [Microsoft.AspNetCore.Components.SupplyParameterFromQuery(Name="name")]
+        [Parameter]
+        [SupplyParameterFromQuery(Name="name")]
         public string Name {
             get;
             set;
@@ -51,8 +57,8 @@ namespace BraneTec.IdentityServer.Web.Pages {
         /// Value of the resetLinkId query parameter; when non-empty the old-password field is
         /// hidden and the reset-link call is used instead.
         /// </summary>
-        [Microsoft.AspNetCore.Components.Parameter]
-        [Microsoft.AspNetCore.Components.SupplyParameterFromQuery(Name="resetLinkId")]
+        [Parameter]
+        [SupplyParameterFromQuery(Name="resetLinkId")]
         public string Id {
             get;
             set;
@@ -63,15 +69,15 @@ namespace BraneTec.IdentityServer.Web.Pages {
         /// Target after a successful change; it is only followed when IsWithinBaseUri accepts it,
         /// otherwise the fixed confirmation page is used.
         /// </summary>
-        [Microsoft.AspNetCore.Components.Parameter]
-        [Microsoft.AspNetCore.Components.SupplyParameterFromQuery(Name="redirectTo")]
+        [Parameter]
+        [SupplyParameterFromQuery(Name="redirectTo")]
         public string Redirect {
             get;
             set;
         }
         = string.Empty;
 
-        private BraneTec.IdentityServer.Web.Models.ChangePasswordFormModel formitems = new BraneTec.IdentityServer.Web.Models.ChangePasswordFormModel();
+        private ChangePasswordFormModel formitems = new ChangePasswordFormModel();
 
         private string errors = string.Empty;
 
@@ -87,16 +93,16 @@ namespace BraneTec.IdentityServer.Web.Pages {
             }));
             builder.CloseComponent();
             builder.AddMarkupContent(4, "\n\n");
-            builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.Page>(5);
+            builder.OpenComponent<Page>(5);
             builder.AddAttribute(6, "ChildContent", (RenderFragment)(pageBuilder => {
                 pageBuilder.OpenElement(7, "div");
                 pageBuilder.AddAttribute(8, "class", "max-w-[600px] mx-auto flex flex-col gap-6");
-                pageBuilder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.Heading>(9);
+                pageBuilder.OpenComponent<Heading>(9);
                 pageBuilder.AddAttribute(10, "Icon", "password");
                 pageBuilder.AddAttribute(11, "Name", "Wachtwoord veranderen");
                 pageBuilder.CloseComponent();
                 pageBuilder.AddMarkupContent(12, "\n\n        ");
-                pageBuilder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.InnerBox>(13);
+                pageBuilder.OpenComponent<InnerBox>(13);
                 pageBuilder.AddAttribute(14, "ChildContent", (RenderFragment)(boxBuilder => {
                     boxBuilder.OpenComponent<EditForm>(15);
                     boxBuilder.AddAttribute(16, "class", "flex flex-col gap-5");
@@ -199,7 +205,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
 
                         formBuilder.OpenElement(82, "div");
                         formBuilder.AddAttribute(83, "class", "flex gap-5");
-                        formBuilder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Button>(84);
+                        formBuilder.OpenComponent<Button>(84);
                         formBuilder.AddAttribute(85, "ButtonType", "highlight");
                         formBuilder.AddAttribute(86, "type", "submit");
                         formBuilder.AddAttribute(87, "ChildContent", (RenderFragment)(buttonBuilder => {
@@ -241,7 +247,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
         /// Runs only after validation passes. Any exception is shown as its message in the form and
         /// navigation is skipped, so the user stays on the page to retry.
         /// </summary>
-        private async System.Threading.Tasks.Task HandleSubmit() {
+        private async Task HandleSubmit() {
             try {
                 // A non-empty reset link id takes precedence, even when an old password was also
                 // typed.
@@ -259,7 +265,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
                 }
 
                 NavManager.NavigateTo("/wachtwoord-gewijzigd", false, false);
-            } catch(System.Exception ex) {
+            } catch(Exception ex) {
                 errors = ex.Message;
             }
         }

@@ -5,40 +5,46 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
+using BraneTec.IdentityServer.Web.Auth;
+using BraneTec.IdentityServer.Web.Layouts;
+using BraneTec.IdentityServer.Web.Models;
+using BraneTec.Shared.Web.Common.Components.Elements;
+using BraneTec.Shared.Web.Common.Components.Sections;
+using Microsoft.JSInterop;
 
 namespace BraneTec.IdentityServer.Web.Pages {
 
     /// <summary>
     /// Page that asks the service to email a password-reset link for a given login name.
     /// </summary>
-    [Microsoft.AspNetCore.Components.Route("/wachtwoord-vergeten")]
-    [Microsoft.AspNetCore.Components.Layout(typeof(BraneTec.IdentityServer.Web.Layouts.UnauthorisedLayout))]
-    public class ForgotPassword : Microsoft.AspNetCore.Components.ComponentBase {
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.Extensions.Configuration.IConfiguration Configuration {
+    [Route("/wachtwoord-vergeten")]
+    [Layout(typeof(UnauthorisedLayout))]
+    public class ForgotPassword : ComponentBase {
+        [Inject]
+        private IConfiguration Configuration {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.AspNetCore.Components.NavigationManager NavManager {
+        [Inject]
+        private NavigationManager NavManager {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.JSInterop.IJSRuntime JS {
+        [Inject]
+        private IJSRuntime JS {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private BraneTec.IdentityServer.Web.Auth.IIdentityServer IdentityServer {
+        [Inject]
+        private IIdentityServer IdentityServer {
             get;
             set;
         }
 
-        private BraneTec.IdentityServer.Web.Models.ForgotPasswordFormModel formitems = new BraneTec.IdentityServer.Web.Models.ForgotPasswordFormModel();
+        private ForgotPasswordFormModel formitems = new ForgotPasswordFormModel();
 
         private string errors = string.Empty;
 
@@ -56,16 +62,16 @@ namespace BraneTec.IdentityServer.Web.Pages {
             }));
             builder.CloseComponent();
             builder.AddMarkupContent(4, "\n\n");
-            builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.Page>(5);
+            builder.OpenComponent<Page>(5);
             builder.AddAttribute(6, "ChildContent", (RenderFragment)(pageBuilder => {
                 pageBuilder.OpenElement(7, "div");
                 pageBuilder.AddAttribute(8, "class", "max-w-[600px] mx-auto flex flex-col gap-6");
-                pageBuilder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.Heading>(9);
+                pageBuilder.OpenComponent<Heading>(9);
                 pageBuilder.AddAttribute(10, "Name", "Wachtwoord vergeten");
                 pageBuilder.AddAttribute(11, "Icon", "lock_reset");
                 pageBuilder.CloseComponent();
                 pageBuilder.AddMarkupContent(12, "\n\n        ");
-                pageBuilder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.InnerBox>(13);
+                pageBuilder.OpenComponent<InnerBox>(13);
                 pageBuilder.AddAttribute(14, "ChildContent", (RenderFragment)(boxBuilder => {
                     boxBuilder.OpenComponent<EditForm>(15);
                     boxBuilder.AddAttribute(16, "class", "flex flex-col gap-5");
@@ -110,7 +116,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
                         formBuilder.AddAttribute(39, "class", "flex flex-col lg:flex-wrap gap-5 justify-between items-center");
                         formBuilder.OpenElement(40, "span");
                         formBuilder.AddAttribute(41, "class", "flex-none");
-                        formBuilder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Button>(42);
+                        formBuilder.OpenComponent<Button>(42);
                         formBuilder.AddAttribute(43, "ButtonType", "highlight");
                         formBuilder.AddAttribute(44, "type", "submit");
                         formBuilder.AddAttribute(45, "ChildContent", (RenderFragment)(buttonBuilder => {
@@ -150,12 +156,12 @@ namespace BraneTec.IdentityServer.Web.Pages {
         /// Only reached after validation; a failure leaves success unchanged and shows the
         /// exception message.
         /// </summary>
-        private async System.Threading.Tasks.Task HandleSubmit() {
+        private async Task HandleSubmit() {
             try {
                 await this.IdentityServer.forgotPasswordForUser(formitems.name);
                 success = true;
                 errors = string.Empty;
-            } catch(System.Exception ex) {
+            } catch(Exception ex) {
                 errors = ex.Message;
             }
         }

@@ -2,28 +2,29 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
+using BraneTec.IdentityServer.Web.Auth;
 
 namespace BraneTec.IdentityServer.Web.Pages {
 
     /// <summary>
     /// Start page that renders nothing but a title and immediately redirects.
     /// </summary>
-    [Microsoft.AspNetCore.Components.Route("/")]
-    public class Index : Microsoft.AspNetCore.Components.ComponentBase {
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.Extensions.Configuration.IConfiguration Configuration {
+    [Route("/")]
+    public class Index : ComponentBase {
+        [Inject]
+        private IConfiguration Configuration {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private BraneTec.IdentityServer.Web.Auth.IIdentityServer IdentityServer {
+        [Inject]
+        private IIdentityServer IdentityServer {
             get;
             set;
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
-        private Microsoft.AspNetCore.Components.NavigationManager NavManager {
+        [Inject]
+        private NavigationManager NavManager {
             get;
             set;
         }
@@ -41,7 +42,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
         /// Initialize must finish before Token is read. Signed-in users go to the configured
         /// Homepage, or to sign-in when that setting is missing.
         /// </summary>
-        protected override async System.Threading.Tasks.Task OnInitializedAsync() {
+        protected override async Task OnInitializedAsync() {
             try {
                 await this.IdentityServer.Initialize();
 

@@ -12,9 +12,9 @@ namespace BraneTec.Shared.Web.Common.Layouts
     /// Full-screen page layout with a header bar and a single scrolling content area, without a
     /// side menu.
     /// </summary>
-    public class CenteredLayout : Microsoft.AspNetCore.Components.ComponentBase
+    public class CenteredLayout : ComponentBase
     {
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenElement(0, "main");
             // Theme is appended as a class on the root element, so the stored theme name must be a
@@ -73,12 +73,12 @@ namespace BraneTec.Shared.Web.Common.Layouts
                 // ProfileLogout and ProfileUsername parameters are not passed on.
                 if (UseISProfileDropdown)
                 {
-                    __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.ISProfileDropdown>(30);
+                    __builder.OpenComponent<ISProfileDropdown>(30);
                     __builder.CloseComponent();
                 }
                 else
                 {
-                    __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.ProfileDropdown>(31);
+                    __builder.OpenComponent<ProfileDropdown>(31);
                     __builder.AddAttribute(32, "Settings", ProfileSettings);
                     __builder.AddAttribute(33, "Logout", ProfileLogout);
                     __builder.AddAttribute(34, "Username", ProfileUsername);

@@ -6,15 +6,17 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using System;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 namespace BraneTec.Shared.Web.Common.Layouts;
 
 /// <summary>
 /// Full-screen layout with a header, profile menu and a side menu that can collapse and switch
 /// between the module list and HeaderContents; the chosen state is kept in local storage.
 /// </summary>
-public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
+public class SidebarLayout : ComponentBase
 {
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "main");
         __builder.AddAttribute(1, "class", "ac-h-screen ac-w-screen ac-overflow-hidden ac-text-body ac-bg-body ac-flex ac-flex-col " + Theme);
@@ -29,7 +31,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.AddAttribute(9, "class", "lg:ac-w-[300px] ac-flex ac-flex-none ac-z-10");
         __builder.OpenElement(10, "button");
         // The apps button opens the module tab and expands the menu.
-        __builder.AddAttribute(11, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
+        __builder.AddAttribute(11, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
         {
             ChangeTab(true);
             ChangeCollapse(false);
@@ -44,7 +46,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.OpenElement(16, "button");
         // The close button shows only on small screens and collapses the menu back to the page
         // tab.
-        __builder.AddAttribute(17, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
+        __builder.AddAttribute(17, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
         {
             ChangeTab(false);
             ChangeCollapse(true);
@@ -55,7 +57,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.CloseElement();
         __builder.AddMarkupContent(21, "\n\n            ");
         __builder.OpenElement(22, "button");
-        __builder.AddAttribute(23, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
+        __builder.AddAttribute(23, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
         {
             ChangeTab(false);
             ChangeCollapse(false);
@@ -78,7 +80,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.CloseElement();
         __builder.AddMarkupContent(35, "\n            ");
         __builder.OpenElement(36, "button");
-        __builder.AddAttribute(37, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
+        __builder.AddAttribute(37, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
         {
             ChangeTab(false);
             ChangeCollapse(true);
@@ -104,7 +106,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
             __builder.AddContent(48, ExtraButtons);
             __builder.CloseElement();
         }
-        __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.ProfileDropdown>(49);
+        __builder.OpenComponent<ProfileDropdown>(49);
         // Settings and logout links are built from the identity server's website address, so that
         // address must not end with a slash to avoid a double slash.
         __builder.AddAttribute(50, "Settings", IS.Options.WebsiteAddress + "/instellingen");
@@ -129,7 +131,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
             // The module list comes from the module service, which builds it once from settings.
             foreach (var item in ModuleService.GetModules())
             {
-                __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Navigation.SidebarNavigationRootItem>(60);
+                __builder.OpenComponent<SidebarNavigationRootItem>(60);
                 __builder.AddAttribute(61, "Anchor", item.Url);
                 __builder.AddAttribute(62, "Text", item.Name);
                 __builder.AddAttribute(63, "Image", item.Image);
@@ -145,7 +147,7 @@ public class SidebarLayout : Microsoft.AspNetCore.Components.ComponentBase
         __builder.OpenElement(66, "button");
         // Toggle shown only on large screens; small screens close the menu through the header
         // close buttons instead.
-        __builder.AddAttribute(67, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => ChangeCollapse(!MenuCollapsed)));
+        __builder.AddAttribute(67, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ChangeCollapse(!MenuCollapsed)));
         __builder.AddAttribute(68, "class", "lg:ac-block ac-hidden ac-bg-white ac-bg-opacity-5 hover:ac-bg-opacity-20 ac-rounded-full ac-px-4 ac-text-left");
         __builder.OpenElement(69, "span");
         __builder.AddAttribute(70, "style", "font-size: 2rem !important;");

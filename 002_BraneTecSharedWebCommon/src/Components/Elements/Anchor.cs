@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.Shared.Web.Common.Components.Elements;
 
@@ -17,7 +18,7 @@ public class Anchor: BaseButton
     [Parameter]
     public string Link { get; set; } = null!;
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         // Any type containing "disabled" renders an inert button instead of a link, so Link and
         // extra attributes are dropped.

@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.Shared.Web.Common.Components.Elements;
 
@@ -11,7 +12,7 @@ public class Button : BaseButton
     [Inject]
     private IJSRuntime JS { get; set; } = null!;
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         // Disabled variants omit AdditionalAttributes, so handlers passed in never fire.
         if (ButtonType.Contains("disabled"))

@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using Microsoft.AspNetCore.Components.Rendering;
+using BraneTec.Shared.Web.Common.Components.Sections;
 
 namespace BraneTec.Shared.Web.Common.Components.Elements
 {
@@ -21,27 +22,27 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
             // can never fire in this state.
             if (ButtonType == "disabled")
             {
-                __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Button>(0);
+                __builder.OpenComponent<Button>(0);
                 __builder.AddAttribute(1, "ButtonType", "disabled");
-                __builder.AddAttribute(2, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+                __builder.AddAttribute(2, "ChildContent", (RenderFragment)((__builder2) => {
                     __builder2.AddContent(3, ChildContent);
                 }));
                 __builder.CloseComponent();
                 return;
             }
 
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Button>(4);
+            __builder.OpenComponent<Button>(4);
             __builder.AddAttribute(5, "ButtonType", ButtonType);
-            __builder.AddAttribute(6, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HandleClick));
-            __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+            __builder.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, HandleClick));
+            __builder.AddAttribute(7, "ChildContent", (RenderFragment)((__builder2) => {
                 __builder2.AddContent(8, ChildContent);
             }));
             __builder.CloseComponent();
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Sections.Modal>(9);
+            __builder.OpenComponent<Modal>(9);
             __builder.AddAttribute(10, "Title", "Weet je het zeker?");
             __builder.AddAttribute(11, "Icon", "info");
             __builder.AddAttribute(12, "ID", ButtonId);
-            __builder.AddAttribute(13, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+            __builder.AddAttribute(13, "ChildContent", (RenderFragment)((__builder2) => {
                 __builder2.OpenElement(14, "p");
                 __builder2.AddAttribute(15, "class", "ac-max-w-[600px] ac-flex ac-justify-center ac-mx-auto ac-text-center");
                 __builder2.AddContent(16, Confirm);
@@ -60,7 +61,7 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
                 __builder2.AddMultipleAttributes(24, AdditionalAttributes);
                 __builder2.AddEventPreventDefaultAttribute(25, "onclick", true);
                 __builder2.AddEventStopPropagationAttribute(26, "onclick", true);
-                __builder2.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(27, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Click));
+                __builder2.AddAttribute<MouseEventArgs>(27, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Click));
                 __builder2.AddAttribute(28, "class", "hover:ac-bg-opacity-80 ac-duration-100 ac-py-2 ac-px-5 ac-rounded-lg ac-shadow hover:ac-shadow-inner ac-flex ac-items-center ac-gap-1 ac-bg-branetec-highlight ac-text-inverted ac-w-full");
                 __builder2.AddMarkupContent(29, "<span class=\"material-symbols-rounded\">check_circle</span>");
                 // With Action set to "opslaan" the buttons read "Ja, opslaan" and "Nee, niet
@@ -85,7 +86,7 @@ namespace BraneTec.Shared.Web.Common.Components.Elements
                 __builder2.AddAttribute(37, "autofocus");
                 __builder2.AddEventPreventDefaultAttribute(38, "onclick", true);
                 __builder2.AddEventStopPropagationAttribute(39, "onclick", true);
-                __builder2.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(40, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Close));
+                __builder2.AddAttribute<MouseEventArgs>(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Close));
                 __builder2.AddAttribute(41, "class", "hover:ac-bg-opacity-80 ac-duration-100 ac-py-2 ac-px-5 ac-rounded-lg ac-shadow ac-w-full hover:ac-shadow-inner ac-flex ac-items-center ac-gap-1 ac-bg-white");
                 __builder2.AddMarkupContent(42, "<span class=\"material-symbols-rounded\">cancel</span>");
                 if (Action.Length > 0)

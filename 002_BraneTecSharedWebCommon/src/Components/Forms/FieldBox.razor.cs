@@ -1,9 +1,10 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 namespace BraneTec.Shared.Web.Common.Components.Forms;
 
 public class FieldBox : ComponentBase
 {
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         // Stacks a label and its input vertically at full width.
         __builder.OpenElement(0, "div");

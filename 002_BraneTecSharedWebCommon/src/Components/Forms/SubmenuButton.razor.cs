@@ -3,21 +3,23 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
+using BraneTec.Shared.Web.Common.Components.Elements;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.Shared.Web.Common.Components.Forms;
 
 public class SubmenuButton : ComponentBase, IDisposable
 {
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         // A new GUID per instance gives each submenu a distinct id for its outside-click listener.
         __builder.AddAttribute(1, "id", ID);
         __builder.AddAttribute(2, "class", "ac-relative ac-group ac-flex-none");
-        __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Button>(3);
+        __builder.OpenComponent<Button>(3);
         __builder.AddAttribute(4, "ButtonType", ButtonType);
-        __builder.AddAttribute(5, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Toggle));
-        __builder.AddAttribute(6, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+        __builder.AddAttribute(5, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Toggle));
+        __builder.AddAttribute(6, "ChildContent", (RenderFragment)((__builder2) => {
             if (Icon != "" && IconPosition == "before")
             {
                 __builder2.OpenElement(7, "span");

@@ -1,14 +1,15 @@
 using BraneTec.Shared.Web.Common.Auth;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.Shared.Web.Common.Components.Header;
 
 public class ISProfileDropdown : ComponentBase
 {
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.ProfileDropdown>(0);
+        __builder.OpenComponent<ProfileDropdown>(0);
         // The settings and logout links are built by appending a fixed path to WebsiteAddress, so
         // that address should carry no trailing slash.
         __builder.AddAttribute(1, "Settings", IS.Options.WebsiteAddress + "/instellingen");
@@ -17,6 +18,6 @@ public class ISProfileDropdown : ComponentBase
         __builder.AddAttribute(3, "Username", IS.UserData?.name);
         __builder.CloseComponent();
     }
-    [Microsoft.AspNetCore.Components.InjectAttribute] private IIdentityServer IS { get; set; }
-    [Microsoft.AspNetCore.Components.InjectAttribute] private IJSRuntime JS { get; set; }
+    [InjectAttribute] private IIdentityServer IS { get; set; }
+    [InjectAttribute] private IJSRuntime JS { get; set; }
 }

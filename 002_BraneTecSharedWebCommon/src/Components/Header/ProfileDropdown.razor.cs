@@ -3,12 +3,14 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
+using BraneTec.Shared.Web.Common.Components.Elements;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.Shared.Web.Common.Components.Header;
 
 public class ProfileDropdown : ComponentBase, IDisposable
 {
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         // This fixed id is passed to the click listener on first render, so only one
@@ -16,7 +18,7 @@ public class ProfileDropdown : ComponentBase, IDisposable
         __builder.AddAttribute(1, "id", "profileDropdownAgroCommon");
         __builder.AddAttribute(2, "class", "ac-relative ac-inline-flex ac-h-14 ac-group");
         __builder.OpenElement(3, "button");
-        __builder.AddAttribute(4, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Toggle));
+        __builder.AddAttribute(4, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Toggle));
         __builder.AddAttribute(5, "type", "button");
         __builder.AddAttribute(6, "class", "ac-h-14 ac-px-5 " + (Show ? "ac-bg-branetec-hover" : "") + " group-hover:ac-bg-white group-hover:ac-bg-opacity-20 ac-duration-150 ac-inline-flex ac-items-center ac-gap-1 ac-justify-center");
         __builder.OpenElement(7, "div");
@@ -43,30 +45,30 @@ public class ProfileDropdown : ComponentBase, IDisposable
             }
             __builder.OpenElement(17, "div");
             __builder.AddAttribute(18, "class", "ac-flex ac-flex-col ac-gap-2 ac-z-50 ac-bg-navigation ac-p-3 ac-shadow-xl ac-rounded-lg ac-w-full");
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.NavigationItem>(19);
+            __builder.OpenComponent<NavigationItem>(19);
             __builder.AddAttribute(20, "Link", Settings);
             __builder.AddAttribute(21, "Icon", "badge");
             __builder.AddAttribute(22, "Text", "Profiel");
             __builder.CloseComponent();
             __builder.AddMarkupContent(23, "\r\n                ");
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.NavigationItem>(24);
+            __builder.OpenComponent<NavigationItem>(24);
             __builder.AddAttribute(25, "Link", "https://vendor.example/contact/");
             __builder.AddAttribute(26, "External", true);
             __builder.AddAttribute(27, "Icon", "help");
             __builder.AddAttribute(28, "Text", "Help");
             __builder.CloseComponent();
             __builder.AddMarkupContent(29, "\r\n                ");
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.NavigationItem>(30);
+            __builder.OpenComponent<NavigationItem>(30);
             __builder.AddAttribute(31, "Link", "https://vendor.example/wp-content/uploads/2022/02/PRIVACY-STATEMENT-.pdf");
             __builder.AddAttribute(32, "External", true);
             __builder.AddAttribute(33, "Icon", "admin_panel_settings");
             __builder.AddAttribute(34, "Text", "Privacy");
             __builder.CloseComponent();
             __builder.AddMarkupContent(35, "\r\n                ");
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.HorizontalLine>(36);
+            __builder.OpenComponent<HorizontalLine>(36);
             __builder.CloseComponent();
             __builder.AddMarkupContent(37, "\r\n                ");
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Header.NavigationItem>(38);
+            __builder.OpenComponent<NavigationItem>(38);
             __builder.AddAttribute(39, "Link", Logout);
             __builder.AddAttribute(40, "Text", LogoutText);
             __builder.AddAttribute(41, "Icon", "logout");

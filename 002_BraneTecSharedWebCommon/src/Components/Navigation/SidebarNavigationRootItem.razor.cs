@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Routing;
 
 namespace BraneTec.Shared.Web.Common.Components.Navigation;
 
@@ -106,7 +107,7 @@ public class SidebarNavigationRootItem : ComponentBase, IDisposable
     /// Keeps the highlight in sync with client-side navigation; StateHasChanged is needed because
     /// this event does not re-render the component by itself.
     /// </summary>
-    private void LocationChanged(object? sender, Microsoft.AspNetCore.Components.Routing.LocationChangedEventArgs e)
+    private void LocationChanged(object? sender, LocationChangedEventArgs e)
     {
         Selected = NavManager.Uri.Contains(Anchor);
 

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.AspNetCore.Components.Routing;
 
 namespace BraneTec.Shared.Web.Common.Components.Navigation;
 
@@ -73,7 +74,7 @@ public class SidebarNavigationSubItem : ComponentBase, IDisposable
     /// <summary>
     /// Re-renders on each navigation so the bold state follows the current URL.
     /// </summary>
-    private void LocationChanged(object? sender, Microsoft.AspNetCore.Components.Routing.LocationChangedEventArgs e)
+    private void LocationChanged(object? sender, LocationChangedEventArgs e)
     {
         Selected = NavManager.Uri.Contains(Anchor);
         StateHasChanged();

@@ -1,13 +1,14 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.Shared.Web.Common.Components.Tables
 {
     /// <summary>
     /// A table cell whose width is set by a class name passed in Width.
     /// </summary>
-    public class TableItem : Microsoft.AspNetCore.Components.ComponentBase
+    public class TableItem : ComponentBase
     {
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenElement(0, "td");
             __builder.AddAttribute(1, "class", "ac-p-2 ac-h-12 ac-border " + Width + " ac-border-[rgba(0,0,0,0.05)]");

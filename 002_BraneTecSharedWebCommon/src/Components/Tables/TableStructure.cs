@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Components;
+using BraneTec.Shared.Web.Common.Components.Elements;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace BraneTec.Shared.Web.Common.Components.Tables
 {
@@ -7,9 +9,9 @@ namespace BraneTec.Shared.Web.Common.Components.Tables
     /// Table wrapper that shows the column headings and rows once loaded, a no-items message when
     /// Count is zero, and a loading element otherwise.
     /// </summary>
-    public class TableStructure : Microsoft.AspNetCore.Components.ComponentBase
+    public class TableStructure : ComponentBase
     {
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenElement(0, "table");
             __builder.AddAttribute(1, "class", "ac-w-full ac-text-sm ac-text-left ac-text-gray-800 ac-overflow-x-auto ac-block ac-rounded-t-lg ac-border-b-0 ac-border-2 ac-bg-foreground ac-border-[rgba(0,0,0,0.05)]");
@@ -39,7 +41,7 @@ namespace BraneTec.Shared.Web.Common.Components.Tables
             }
             // The Loading component is always rendered, with Active set to false once Loaded is
             // true, so it shows only while loading.
-            __builder.OpenComponent<BraneTec.Shared.Web.Common.Components.Elements.Loading>(10);
+            __builder.OpenComponent<Loading>(10);
             __builder.AddAttribute(11, "Active", !Loaded);
             __builder.CloseComponent();
             __builder.CloseElement();
