@@ -30,12 +30,12 @@ namespace BraneTec.IdentityServer.Web.Auth
         /// <summary>
         /// Restores a session from tokens already held; expiry times arrive as strings.
         /// </summary>
-        Task<IIdentityServerToken> authenticateWithAccessToken(string accessToken, string refreshToken, string expiresAccess, string ExpiresRefresh, string loginName = "");
+        Task<IIdentityServerToken> authenticateWithAccessToken(string accessToken, string refreshToken, string expiresAccess, string expiresRefresh, string loginName = "");
         IIdentityServerToken Token { get; }
         Task<IIdentityServerToken> getToken();
         Task<bool> forgotPasswordForUser(string name);
         Task<bool> changePasswordForUserWithOldPassword(string name, string newPassword, string oldPassword);
-        Task<bool> changePasswordForUserWithResetLink(string name, string newPassword, string oldPassword);
+        Task<bool> changePasswordForUserWithResetLink(string name, string newPassword, string resetLinkId);
         /// <summary>
         /// Sends a call to the service, attaching the access token unless withAuthorization is
         /// false.

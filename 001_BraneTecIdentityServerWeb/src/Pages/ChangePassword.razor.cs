@@ -59,7 +59,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
         /// </summary>
         [Parameter]
         [SupplyParameterFromQuery(Name="resetLinkId")]
-        public string Id {
+        public string ResetLinkId {
             get;
             set;
         }
@@ -141,7 +141,7 @@ namespace BraneTec.IdentityServer.Web.Pages {
 
                         // With a reset link the old password is not asked for, so
                         // formitems.oldPassword stays at whatever default the model gives it.
-                        if(string.IsNullOrEmpty(Id)) {
+                        if(string.IsNullOrEmpty(ResetLinkId)) {
                             formBuilder.OpenElement(37, "div");
                             formBuilder.AddAttribute(38, "class", "flex flex-col");
                             formBuilder.OpenComponent<InputText>(39);
@@ -251,8 +251,8 @@ namespace BraneTec.IdentityServer.Web.Pages {
             try {
                 // A non-empty reset link id takes precedence, even when an old password was also
                 // typed.
-                if(!string.IsNullOrEmpty(Id)) {
-                    await this.IdentityServer.changePasswordForUserWithResetLink(formitems.name, formitems.newPassword, Id);
+                if(!string.IsNullOrEmpty(ResetLinkId)) {
+                    await this.IdentityServer.changePasswordForUserWithResetLink(formitems.name, formitems.newPassword, ResetLinkId);
                 } else {
                     await this.IdentityServer.changePasswordForUserWithOldPassword(formitems.name, formitems.newPassword, formitems.oldPassword);
                 }

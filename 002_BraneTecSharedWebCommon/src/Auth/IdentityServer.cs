@@ -33,7 +33,7 @@ namespace BraneTec.Shared.Web.Common.Auth
             // Options must be set before Client, because the Client setter reads
             // Options.ServerAddress for the base address.
             Options = serverOptions;
-            Client = customClient != null ? customClient : new HttpClient();
+            Client = customClient ?? new HttpClient();
             this.JS = JS;
         }
 
@@ -55,7 +55,7 @@ namespace BraneTec.Shared.Web.Common.Auth
                              refreshTokenResult, 
                              tokenExpiryResult != null? DateTime.Parse(tokenExpiryResult): DateTime.Now, 
                              refreshTokenExpiryResult != null ? DateTime.Parse(refreshTokenExpiryResult) : DateTime.Now, 
-                             usernameResult != null ? usernameResult : "Onbekende gebruikersnaam");
+                             usernameResult ?? "Onbekende gebruikersnaam");
             }
 
             // Also runs without a stored session, so Initialize throws ExpiredTokenException when
@@ -64,7 +64,7 @@ namespace BraneTec.Shared.Web.Common.Auth
             {
                 await EnsureValidToken();
             }
-            catch (ExpiredTokenException ex)
+            catch (ExpiredTokenException)
             {
                 await SignOut();
 
@@ -225,7 +225,7 @@ namespace BraneTec.Shared.Web.Common.Auth
 
             // The server does not send a refresh token expiry, so it is computed locally from
             // RefreshTokenValidDays, e.g. now plus 7 days.
-            this.Authenticate(tokenResponse.access_token, tokenResponse.refresh_token, DateTime.Parse(tokenResponse.expires), DateTime.Now.AddDays(Options.RefreshTokenValidDays), UserData?.loginName != null ? UserData.loginName : "");
+            this.Authenticate(tokenResponse.access_token, tokenResponse.refresh_token, DateTime.Parse(tokenResponse.expires), DateTime.Now.AddDays(Options.RefreshTokenValidDays), UserData?.loginName ?? "");
         }
 
         public async Task SignOut()
@@ -308,7 +308,7 @@ namespace BraneTec.Shared.Web.Common.Auth
                 {
                     await EnsureValidToken();
                 }
-                catch (ExpiredTokenException ex)
+                catch (ExpiredTokenException)
                 {
                     await SignOut();
 
@@ -362,7 +362,7 @@ namespace BraneTec.Shared.Web.Common.Auth
                         throw new Exception("Token niet beschikbaar of verlopen. Handmatig opnieuw inloggen vereist.");
                     }
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
                     await SignOut();  // force logout
 

@@ -43,7 +43,7 @@ namespace BraneTec.Shared.Web.Common.Flashes
 
         public void RemoveLoadingFlashes()
         {
-            List<Flash> flashesToAdd = new List<Flash>();
+            List<Flash> flashesToRemove = new List<Flash>();
 
             // Blocks the calling thread for half a second before removal, so a loading flash stays
             // visible at least briefly.
@@ -55,10 +55,10 @@ namespace BraneTec.Shared.Web.Common.Flashes
             {
                 if (flash.type == FlashTypes.LOADING)
                 {
-                    flashesToAdd.Add(flash);
+                    flashesToRemove.Add(flash);
                 }
             }
-            foreach (Flash flashToRemove in flashesToAdd)
+            foreach (Flash flashToRemove in flashesToRemove)
             {
                 RemoveFlash(flashToRemove);
             }

@@ -114,11 +114,9 @@ namespace BraneTec.Shared.Web.Common.Layouts
             {
                 // If the browser has no stored theme, the returned string is assigned as is, so
                 // Theme may be empty or null.
-                var themeStorage = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_theme");
-
-                this.Theme = themeStorage;
+                this.Theme = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_theme");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any failure of the JS call, for example during prerendering when interop is
                 // unavailable, falls back to the light theme.

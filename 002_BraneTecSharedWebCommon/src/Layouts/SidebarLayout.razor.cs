@@ -197,18 +197,15 @@ public class SidebarLayout : ComponentBase
             // Local storage values are stored as bool.ToString() text, so bool.Parse reads them
             // back; a missing value reads as false, and a malformed one throws and lands in the
             // catch.
-            var menuCollapsedStorage = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_menuCollapsed");
-            MenuCollapsed = bool.Parse(menuCollapsedStorage ?? "False");
+            MenuCollapsed = bool.Parse(await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_menuCollapsed") ?? "False");
 
-            menuCollapsedStorage = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_menuTabModules");
-            MenuTabModules = bool.Parse(menuCollapsedStorage ?? "False");
+            MenuTabModules = bool.Parse(await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_menuTabModules") ?? "False");
 
             // Theme is read last, so if either menu value fails to parse, the theme is never
             // loaded and stays "light".
-            var themeStorage = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_theme");
-            Theme = themeStorage;
+            Theme = await JS.InvokeAsync<string>("blazorExtensions.ReadLocalStorage", "AgroCommon_theme");
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             // On any failure both menu flags reset to expanded and page tab, even if the first one
             // was read successfully.

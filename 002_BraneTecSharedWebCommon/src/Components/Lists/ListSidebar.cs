@@ -123,7 +123,7 @@ public class ListSidebar: ComponentBase, IDisposable
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
-        await base.OnInitializedAsync();;
+        await base.OnInitializedAsync();
         if (State != null)
         {
             State.SidebarOpenChange += sidebarOpenChanged = async (e) =>
