@@ -412,10 +412,7 @@ namespace BraneTec.IdentityServer.Web.Auth
                 if (withAuthorization)
                 {
                     // The bearer value goes on this request alone, so requests that run at the same
-                    // time don't share it; a value left on the shared client is removed.
-                    if (Client.DefaultRequestHeaders.Contains("Authorization"))
-                        Client.DefaultRequestHeaders.Remove("Authorization");
-
+                    // time don't share it.
                     if (Token == null)
                         throw new Exception("Token nodig om server requests uit te voeren.");
 
