@@ -18,6 +18,6 @@ public class ISProfileDropdown : ComponentBase
         __builder.AddAttribute(3, "Username", IS.UserData?.name);
         __builder.CloseComponent();
     }
-    [InjectAttribute] private IIdentityServer IS { get; set; }
-    [InjectAttribute] private IJSRuntime JS { get; set; }
+    [Inject] private IIdentityServer IS { get; set; }
+    [Inject] private IJSRuntime JS { get; set; }
 }
